@@ -156,6 +156,17 @@ public class PlayerController : MonoBehaviour
 		//moves the player through physics movement
 		rigidbody2.linearVelocityX = speed * moveX;
 
+		//walking sound loops while the player moves on the ground
+		isWalking = moveX != 0 && CheckGround();
+		if (isWalking)
+		{
+			AudioManager.Instance.StartWalkingSound(walkSFX);
+		}
+		else
+		{
+			AudioManager.Instance.StopWalkingSound();
+		}
+
 
 	}
 	bool CheckGround()
