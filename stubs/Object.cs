@@ -62,8 +62,7 @@ namespace UnityEngine
             components.Add(component);
             if (component is MonoBehaviour behaviour && Engine.objects.Contains(this))
             {
-                behaviour.Send("Awake");
-                behaviour.Send("OnEnable");
+                behaviour.Wake();
             }
             return component;
         }
@@ -73,8 +72,7 @@ namespace UnityEngine
             Engine.objects.Add(this);
             foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
             {
-                behaviour.Send("Awake");
-                behaviour.Send("OnEnable");
+                behaviour.Wake();
             }
         }
 
@@ -109,6 +107,12 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool started;
+
+        internal void Wake()
+        {
+            Send("Awake");
+            Send("OnEnable");
+        }
 
         /// <summary>
         /// Calls a message such as Update by name, private or public, as the engine does.
