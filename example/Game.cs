@@ -163,7 +163,7 @@ public static class Game
         }
         Rigidbody2D body = player.GetComponent<Rigidbody2D>();
         AudioSource sfx = AudioManager.Instance.sfxSource, music = AudioManager.Instance.musicSource;
-        string shots = string.Join(", ", sfx.oneShots.Select(s => $"{s.clip.name} at {s.volumeScale}"));
+        string shots = string.Join(", ", sfx.oneShots.Select(s => $"{s.clip.name} at {sfx.volume * s.volumeScale}"));
         sfx.oneShots.Clear();
         string effects = string.Join(", ", Engine.Objects.Where(o => o.name.EndsWith("(Clone)")).Select(o => o.name + " at " + o.transform.position));
         return $"[{scene.name}] player {player.transform.position} v {body.linearVelocity} facing {(player.transform.localScale.x > 0 ? "right" : "left")}"

@@ -87,9 +87,8 @@ public class AudioManager : MonoBehaviour
             return;
         }
 
-        // PlayOneShot scales by sfxVolume on top of the source volume set in UpdateVolumes, so
-        // both multiply.
-        sfxSource.PlayOneShot(clip, sfxVolume);
+        // The source volume set in UpdateVolumes already applies sfxVolume.
+        sfxSource.PlayOneShot(clip);
     }
 
     public void StartWalkingSound(AudioClip clip)

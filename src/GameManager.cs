@@ -72,10 +72,11 @@ public class GameManager : MonoBehaviour
     {
         // Saves the scene name before leaving so ReloadPreviousScene can return to it.
         x--;
+        healtcount--;
         previousScene = SceneManager.GetActiveScene().name; // Store the current scene
         PlayerPrefs.SetString("PreviousScene", SceneManager.GetActiveScene().name); // Save to PlayerPrefs
 
-        // Stores healtcount unchanged; only x drops on each death.
+        // Stores the lives left after this death.
         PlayerPrefs.SetInt("HealthCounter", GetHealthCounter());
         SceneManager.LoadScene("DeathScreen"); // Change "DeathScreen" to the name of your death screen scene
 

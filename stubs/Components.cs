@@ -66,7 +66,7 @@ namespace UnityEngine
         }
 
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots.Add((clip, volumeScale));
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => oneShots.Add((clip, volumeScale));
     }
 
     /// <summary>

@@ -135,8 +135,8 @@ public class JobTests
         Assert.Equal("DeathScreen", ActiveScene);
         Assert.Equal(2, GameManager.Instance.x);
         Assert.Equal("Level", PlayerPrefs.GetString("PreviousScene", ""));
-        Assert.Equal(3, PlayerPrefs.GetInt("HealthCounter", 0));
-        Assert.Equal("Lives Left: 3", Game.livesText.GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(2, PlayerPrefs.GetInt("HealthCounter", 0));
+        Assert.Equal("Lives Left: 2", Game.livesText.GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("2", Game.deathText.GetComponent<TextMeshProUGUI>().text);
     }
 
@@ -183,7 +183,7 @@ public class JobTests
         audio.UpdateVolumes();
         Assert.Equal((0.2f, 0.5f, 0.3f), (audio.musicSource.volume, audio.sfxSource.volume, audio.walkSoundSource.volume));
         audio.PlaySFX(Game.jumpClip);
-        Assert.Equal(0.5f, audio.sfxSource.oneShots.Last().volumeScale);
+        Assert.Equal(0.5f, audio.sfxSource.volume * audio.sfxSource.oneShots.Last().volumeScale);
     }
 
     [Fact]
