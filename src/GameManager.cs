@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviour
         // saved.
         if (previousScene == null )
         {
-            previousScene = previousScene = PlayerPrefs.GetString("PreviousScene", "");
+            previousScene = PlayerPrefs.GetString("PreviousScene", "");
             
         }
         // Lives come from PlayerPrefs, default 3, overwriting the inspector value.
