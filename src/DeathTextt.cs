@@ -11,7 +11,7 @@ public class DeathTextt : MonoBehaviour
         if (GameManager.Instance != null)
         {
             // Shows x, the per-death counter, rather than the stored lives.
-            textMeshPro.text = (GameManager.Instance.x).ToString();
+            textMeshPro.text = GameManager.Instance.x.ToString();
         }
     }
 
