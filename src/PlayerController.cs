@@ -86,10 +86,10 @@ public class PlayerController : MonoBehaviour
 			animator.ResetTrigger("standUp");
 
 			//normalizes the time for jump frames
-			int num = MapYVelocityToInt(rigidbody2.linearVelocity.y, jumpForce, -jumpForce, 0, 3);
-			// (num+1)/4 picks a quarter of the jump clip, for example num 1 gives normalized time
-			// 0.5.
-			SelectAnimationFrame("Jump", (num + 1f) / 4f);
+			int jumpFrame = MapYVelocityToInt(rigidbody2.linearVelocity.y, jumpForce, -jumpForce, 0, 3);
+			// (jumpFrame+1)/4 picks a quarter of the jump clip, for example jumpFrame 1 gives
+			// normalized time 0.5.
+			SelectAnimationFrame("Jump", (jumpFrame + 1f) / 4f);
 		}
 		else
 		{
