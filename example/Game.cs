@@ -1,5 +1,5 @@
 // The engine's part: builds the two scenes in code from the project's components, loads Level, runs
-// a frame run for each typed line of keys and prints what the jobs changed.
+// a frame run for each typed line of keys and prints what changed.
 using System;
 using System.Collections.Generic;
 using System.Linq;

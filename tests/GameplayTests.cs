@@ -12,9 +12,9 @@ using Xunit;
 /// <summary>
 /// Plays the example's scenes through frames and keys, as a player would.
 /// </summary>
-public class JobTests
+public class GameplayTests
 {
-    public JobTests()
+    public GameplayTests()
     {
         File.Delete("PlayerPrefs.txt");
         Game.Start();
